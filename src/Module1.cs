@@ -30,7 +30,7 @@ namespace VT_TE_Function
             }
             // The path is normalised to forward slashes so that the splits below and the paths
             // written into the header all use one separator.
-            string text = Process.GetCurrentProcess().MainModule.FileName.Replace("\\", "/");
+            string text = System.Reflection.Assembly.GetEntryAssembly().Location.Replace("\\", "/");
             // This takes the index of the next-to-last path segment, which is the name of the
             // folder holding the exe. For example, "D:/SetupProgram/ABC/VT_TE_Function.exe" splits
             // into four parts, so UBound is 3, num is 2, and the folder name is "ABC".
@@ -200,7 +200,7 @@ namespace VT_TE_Function
                 // The mode picks a token. Negative values count from the end: with "a,b,c" and
                 // mode -1, the index becomes 2 and the result is "c". A value past the end is
                 // clamped to the last token, and a value before the start is clamped to the first.
-                streamWriter.WriteLine("   if (mode>num_str)         {mode=num_str-1;}");
+                streamWriter.WriteLine("   if (mode>=num_str)        {mode=num_str-1;}");
                 streamWriter.WriteLine("   else if (mode<(-1*num_str)) {mode=0;}");
                 streamWriter.WriteLine("   if (mode<0) {mode+=num_str;}");
                 streamWriter.WriteLine("   return str_output[mode];");
@@ -316,7 +316,7 @@ namespace VT_TE_Function
                 streamWriter.WriteLine("");
                 // Test programs can call this to delete the generated header once they are done
                 // with it.
-                streamWriter.WriteLine("void release(){DeleteFile(\"C:/CRAFT/VT_TE_function.h\");}");
+                streamWriter.WriteLine("void release(){DeleteFile(\"C:/CRAFT/VT_TE_Function.h\");}");
                 streamWriter.WriteLine("#endif");
                 streamWriter.Close();
                 // Attribute value 2 marks the header as hidden, so it stays out of normal folder
