@@ -25,12 +25,15 @@ public class ProgramTests(Mes mes)
         File.SetAttributes(work.In(Workplace.Header), FileAttributes.ReadOnly);
         using var program = work.Start("TTH-02", mes.Port, "mono", "ABC/VT_TE_Function.exe");
         // A Return sent while the box is still being drawn can be lost, so it is sent again until the run ends.
+        bool boxClosed = false;
         for (int i = 0; i < 10 && !program.HasExited; i++)
         {
             using var xdotool = Process.Start("timeout", "60 xdotool search --sync --name ^Error$ windowfocus --sync key Return");
             xdotool.WaitForExit();
+            boxClosed |= xdotool.ExitCode == 0;
             program.WaitForExit(3000);
         }
+        Assert.True(boxClosed);
         Assert.True(program.HasExited);
         Assert.Equal(0, program.ExitCode);
         Assert.False(File.Exists(work.In(Workplace.Header)));
