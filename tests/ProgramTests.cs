@@ -24,7 +24,7 @@ public class ProgramTests(Mes mes)
         work.Write(Workplace.Header, "stale");
         File.SetAttributes(work.In(Workplace.Header), FileAttributes.ReadOnly);
         using var program = work.Start("TTH-02", mes.Port, "mono", "ABC/VT_TE_Function.exe");
-        // A Return sent while the box is still being drawn can be lost, so it is sent again until the run ends.
+        // Return is sent again while the run goes on: once, a first Return did not end it.
         bool boxClosed = false;
         for (int i = 0; i < 10 && !program.HasExited; i++)
         {
