@@ -87,8 +87,8 @@ namespace VT_TE_Function
                 streamWriter.WriteLine("    cout << \"|\"<< endl; ");
                 streamWriter.WriteLine("}");
                 streamWriter.WriteLine("string Trim_Exec(string & str) {");
-                streamWriter.WriteLine("    str.erase(0, str.find_first_not_of('\\t\\r\\n'));");
-                streamWriter.WriteLine("    str.erase(str.find_last_not_of('\\t\\r\\n') + 1);");
+                streamWriter.WriteLine("    str.erase(0, str.find_first_not_of(\"\\t\\r\\n\"));");
+                streamWriter.WriteLine("    str.erase(str.find_last_not_of(\"\\t\\r\\n\") + 1);");
                 streamWriter.WriteLine("    return str;");
                 streamWriter.WriteLine("}");
                 streamWriter.WriteLine("void TestSpec_Fun_Std(string & device_name){");
@@ -157,9 +157,10 @@ namespace VT_TE_Function
                 streamWriter.WriteLine("        while (getline(sin, field, ',')) {                                    //put istringstream into string vector and separate by ','");
                 streamWriter.WriteLine("            fields.push_back(field);");
                 streamWriter.WriteLine("        }");
-                // Rows whose third column is "Spec_SN" (the header) or empty are skipped. Every
-                // other row must have at least six comma-separated columns, in the order name,
-                // pin, number, unit, max, min.
+                // Missing columns, as in a blank line or a row cut short, read as empty. Rows whose
+                // third column is "Spec_SN" (the header) or empty are skipped. The columns are in
+                // the order name, pin, number, unit, max, min.
+                streamWriter.WriteLine("        fields.resize(6);");
                 streamWriter.WriteLine("        if (Trim_Exec(fields[2]) != \"Spec_SN\" && fields[2].length() != 0) {   //convert testlimit spec into float and put into test arrary;");
                 streamWriter.WriteLine("            LimitSpec_Name = Trim_Exec(fields[0]);");
                 streamWriter.WriteLine("            Pin_Name = Trim_Exec(fields[1]);");
@@ -200,10 +201,11 @@ namespace VT_TE_Function
                 // The mode picks a token. Negative values count from the end: with "a,b,c" and
                 // mode -1, the index becomes 2 and the result is "c". A value past the end is
                 // clamped to the last token, and a value before the start is clamped to the first.
+                // With no tokens at all the result is empty.
                 streamWriter.WriteLine("   if (mode>=num_str)        {mode=num_str-1;}");
                 streamWriter.WriteLine("   else if (mode<(-1*num_str)) {mode=0;}");
                 streamWriter.WriteLine("   if (mode<0) {mode+=num_str;}");
-                streamWriter.WriteLine("   return str_output[mode];");
+                streamWriter.WriteLine("   return num_str == 0 ? \"\" : str_output[mode];");
                 streamWriter.WriteLine("}");
                 streamWriter.WriteLine("");
                 // The size must be at least 1. Element 0 is always read as the starting value.

@@ -39,6 +39,12 @@ public class HeaderTests(Mes mes)
             Assert.True(File.Exists(work.In(places[i] + "temp_file.ini")));
             File.Delete(work.In(places[i] + "TestLimit_Spec_DEV.csv"));
         }
+
+        // A blank line, and a row cut short before its Min column.
+        work.Write("ABC/TestLimit_Spec_DEV.csv", "Test Item,Pin_Name,Spec_SN,Unit,Max,Min\n\nVF,P1,5,V,1.5,\n");
+        var shortRows = Plan(work);
+        Assert.True(shortRows.Code == 0, shortRows.Output);
+        Assert.Contains("|5       |V     |          |1.5", shortRows.Output);
     }
 
     [Fact]
