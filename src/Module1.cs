@@ -30,16 +30,16 @@ namespace VT_TE_Function
             }
             // The path is normalised to forward slashes so that the splits below and the paths
             // written into the header all use one separator.
-            string text = System.Reflection.Assembly.GetEntryAssembly().Location.Replace("\\", "/");
+            string exePath = System.Reflection.Assembly.GetEntryAssembly().Location.Replace("\\", "/");
             // This takes the index of the next-to-last path segment, which is the name of the
             // folder holding the exe. For example, "D:/SetupProgram/ABC/VT_TE_Function.exe" splits
-            // into four parts, so UBound is 3, num is 2, and the folder name is "ABC".
-            int num = checked(Information.UBound(Strings.Split(text, "/", -1, CompareMethod.Binary), 1) - 1);
-            string text2 = Strings.Split(text, "/", -1, CompareMethod.Binary)[num];
+            // into four parts, so UBound is 3, folderIndex is 2, and the folder name is "ABC".
+            int folderIndex = checked(Information.UBound(Strings.Split(exePath, "/", -1, CompareMethod.Binary), 1) - 1);
+            string exeFolderName = Strings.Split(exePath, "/", -1, CompareMethod.Binary)[folderIndex];
             // This is everything before the exe name, including the trailing slash, e.g.
             // "D:/SetupProgram/ABC/". The match is exact and case-sensitive. If the exe is
             // renamed, no split occurs and the whole path comes back instead.
-            string text3 = Strings.Split(text, "VT_TE_Function.exe", -1, CompareMethod.Binary)[0];
+            string exeFolder = Strings.Split(exePath, "VT_TE_Function.exe", -1, CompareMethod.Binary)[0];
             // The tester name stored here is the Windows machine name. It is used in both the
             // server query and the warning text.
             Tester_Name = Environment.MachineName;
@@ -51,12 +51,12 @@ namespace VT_TE_Function
             // query string. A network or HTTP error throws here, and then no header is written.
             byte[] bytes = webClient.UploadValues(address, "POST", nameValueCollection);
             // The reply is decoded with the system's ANSI code page, not UTF-8.
-            string @string = Encoding.Default.GetString(bytes);
+            string reply = Encoding.Default.GetString(bytes);
             // The server reply must contain both this machine's name and the second marker. Both
             // are plain case-sensitive substring checks, so either text anywhere in the reply is
             // enough. If either is missing, no header is written and only the warning below is
             // shown.
-            if (Strings.InStr(@string, Tester_Name, CompareMethod.Binary) != 0 && Strings.InStr(@string, "Chroma", CompareMethod.Binary) != 0)
+            if (Strings.InStr(reply, Tester_Name, CompareMethod.Binary) != 0 && Strings.InStr(reply, "Chroma", CompareMethod.Binary) != 0)
             {
                 // This creates or truncates the file, so the appending writer below starts from an
                 // empty file even if the earlier delete was skipped.
@@ -110,12 +110,12 @@ namespace VT_TE_Function
                 string value = string.Concat(new string[]
                 {
                     "    string test_limit_name = \"",
-                    text3,
+                    exeFolder,
                     "TestLimit_Spec_\"+ device_name + \".csv\";"
                 });
                 streamWriter.WriteLine(value);
-                streamWriter.WriteLine("    app_path=\"D:/SetupProgram/" + text2 + "/TestLimit_Spec_\" + device_name + \".csv\";");
-                streamWriter.WriteLine("    prod_path=\"D:/LocalProgram/" + text2 + "/TestLimit_Spec_\"+ device_name + \".csv\";");
+                streamWriter.WriteLine("    app_path=\"D:/SetupProgram/" + exeFolderName + "/TestLimit_Spec_\" + device_name + \".csv\";");
+                streamWriter.WriteLine("    prod_path=\"D:/LocalProgram/" + exeFolderName + "/TestLimit_Spec_\"+ device_name + \".csv\";");
                 streamWriter.WriteLine("    ifstream inFile1(prod_path, ios::in);                                   //open file and into read mode  ");
                 streamWriter.WriteLine("    ifstream inFile2(app_path, ios::in);");
                 // The order of preference is LocalProgram, then SetupProgram, then the exe folder.
@@ -123,14 +123,14 @@ namespace VT_TE_Function
                 // and writes land beside the CSV in use.
                 streamWriter.WriteLine("    if (inFile1) {");
                 streamWriter.WriteLine("       test_limit_name=prod_path;");
-                streamWriter.WriteLine("       ini_path=\"D:/LocalProgram/" + text2 + "/temp_file.ini\";");
+                streamWriter.WriteLine("       ini_path=\"D:/LocalProgram/" + exeFolderName + "/temp_file.ini\";");
                 streamWriter.WriteLine("    }");
                 streamWriter.WriteLine("    else if (inFile2) {");
                 streamWriter.WriteLine("       test_limit_name= app_path;");
-                streamWriter.WriteLine("       ini_path=\"D:/SetupProgram/" + text2 + "/temp_file.ini\";");
+                streamWriter.WriteLine("       ini_path=\"D:/SetupProgram/" + exeFolderName + "/temp_file.ini\";");
                 streamWriter.WriteLine("    }");
                 streamWriter.WriteLine("    else {");
-                streamWriter.WriteLine("       ini_path=\"" + text3 + "temp_file.ini\";");
+                streamWriter.WriteLine("       ini_path=\"" + exeFolder + "temp_file.ini\";");
                 streamWriter.WriteLine("    }");
                 streamWriter.WriteLine("    ifstream inFile(test_limit_name, ios::in);");
                 // If no candidate CSV can be opened, the test plan is aborted with a message box.
