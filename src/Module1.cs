@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -19,7 +18,7 @@ namespace VT_TE_Function
             {
                 // Clears all attributes first, because the header is left hidden after a previous
                 // run, and a hidden or read-only file can make the delete below fail.
-                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(Interaction.CreateObject("Scripting.FileSystemObject", ""), null, "GetFile", new object[]
+                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(Interaction.CreateObject("Scripting.FileSystemObject"), null, "GetFile", new object[]
                 {
                     "C:/CRAFT/VT_TE_Function.h"
                 }, null, null, null), null, "Attributes", new object[]
@@ -34,12 +33,12 @@ namespace VT_TE_Function
             // This takes the index of the next-to-last path segment, which is the name of the
             // folder holding the exe. For example, "D:/SetupProgram/ABC/VT_TE_Function.exe" splits
             // into four parts, so UBound is 3, folderIndex is 2, and the folder name is "ABC".
-            int folderIndex = checked(Information.UBound(Strings.Split(exePath, "/", -1, CompareMethod.Binary), 1) - 1);
-            string exeFolderName = Strings.Split(exePath, "/", -1, CompareMethod.Binary)[folderIndex];
+            int folderIndex = Information.UBound(Strings.Split(exePath, "/")) - 1;
+            string exeFolderName = Strings.Split(exePath, "/")[folderIndex];
             // This is everything before the exe name, including the trailing slash, e.g.
             // "D:/SetupProgram/ABC/". The match is exact and case-sensitive. If the exe is
             // renamed, no split occurs and the whole path comes back instead.
-            string exeFolder = Strings.Split(exePath, "VT_TE_Function.exe", -1, CompareMethod.Binary)[0];
+            string exeFolder = Strings.Split(exePath, "VT_TE_Function.exe")[0];
             // The tester name stored here is the Windows machine name. It is used in both the
             // server query and the warning text.
             Tester_Name = Environment.MachineName;
@@ -56,7 +55,7 @@ namespace VT_TE_Function
             // are plain case-sensitive substring checks, so either text anywhere in the reply is
             // enough. If either is missing, no header is written and only the warning below is
             // shown.
-            if (Strings.InStr(reply, Tester_Name, CompareMethod.Binary) != 0 && Strings.InStr(reply, "Chroma", CompareMethod.Binary) != 0)
+            if (Strings.InStr(reply, Tester_Name) != 0 && Strings.InStr(reply, "Chroma") != 0)
             {
                 // This creates or truncates the file, so the appending writer below starts from an
                 // empty file even if the earlier delete was skipped.
@@ -107,13 +106,7 @@ namespace VT_TE_Function
                 streamWriter.WriteLine("    }");
                 // The first fallback is the CSV beside this exe. The folder is baked in as a
                 // literal when the header is generated, not looked up when the test program runs.
-                string value = string.Concat(new string[]
-                {
-                    "    string test_limit_name = \"",
-                    exeFolder,
-                    "TestLimit_Spec_\"+ device_name + \".csv\";"
-                });
-                streamWriter.WriteLine(value);
+                streamWriter.WriteLine("    string test_limit_name = \"" + exeFolder + "TestLimit_Spec_\"+ device_name + \".csv\";");
                 streamWriter.WriteLine("    app_path=\"D:/SetupProgram/" + exeFolderName + "/TestLimit_Spec_\" + device_name + \".csv\";");
                 streamWriter.WriteLine("    prod_path=\"D:/LocalProgram/" + exeFolderName + "/TestLimit_Spec_\"+ device_name + \".csv\";");
                 streamWriter.WriteLine("    ifstream inFile1(prod_path, ios::in);                                   //open file and into read mode  ");
@@ -324,7 +317,7 @@ namespace VT_TE_Function
                 // Attribute value 2 marks the header as hidden, so it stays out of normal folder
                 // listings. The delete at the start of the next run depends on clearing this flag
                 // first.
-                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(Interaction.CreateObject("Scripting.FileSystemObject", ""), null, "GetFile", new object[]
+                NewLateBinding.LateSetComplex(NewLateBinding.LateGet(Interaction.CreateObject("Scripting.FileSystemObject"), null, "GetFile", new object[]
                 {
                     "C:/CRAFT/VT_TE_Function.h"
                 }, null, null, null), null, "Attributes", new object[]
