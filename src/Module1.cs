@@ -23,7 +23,7 @@ namespace VT_TE_Function
                     "C:/CRAFT/VT_TE_Function.h"
                 }, null, null, null), null, "Attributes", new object[]
                 {
-                    0
+                    FileAttribute.Normal
                 }, null, null, false, true);
                 FileSystem.Kill("C:/CRAFT/VT_TE_Function.h");
             }
@@ -322,7 +322,7 @@ namespace VT_TE_Function
                     "C:/CRAFT/VT_TE_Function.h"
                 }, null, null, null), null, "Attributes", new object[]
                 {
-                    2
+                    FileAttribute.Hidden
                 }, null, null, false, true);
                 return;
             }
